@@ -1,0 +1,4 @@
+namespace DALVEZA {
+    public delegate void ElevateandExit();
+    public delegate bool ShowLTRegistrera();
+}
