@@ -24,7 +24,7 @@ namespace DALVEZA
 
         public GetLicenseBL()
         {
-            GblVal.baseurl = "http://licensing.example/direktvd/direktservice.svc";
+            GblVal.baseurl = Properties.Settings.Default.ServiceUrl;
         }
         public bool IsAddressAvailable()
         {
@@ -548,7 +548,7 @@ namespace DALVEZA
         {
             try
             {
-                System.Net.IPHostEntry ip = System.Net.Dns.GetHostByName("www.google.com");
+                System.Net.IPHostEntry ip = System.Net.Dns.GetHostByName(Properties.Settings.Default.NetworkCheckHost);
                 return true;
             }
             catch

@@ -185,7 +185,7 @@ namespace DALVEZA
                 GetLicenseBL objgetlicensebl = new GetLicenseBL();
                 String sn = (String)regkey.GetValue("SerialKey");
                 String regdaysal = objgetlicensebl.getminregdate(sn);
-                installday = Convert.ToDateTime(regdaysal);
+                installday = DateTime.ParseExact(regdaysal, "dd-MM-yyyy", CultureInfo.InvariantCulture);
             }
             totdays1 = dateOne.Subtract(installday);
             diffInDays1 = (int)totdays1.TotalDays;

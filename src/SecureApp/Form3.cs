@@ -762,7 +762,7 @@ namespace SecureApp
             GblVal.IxdeRoReg.CADProgram = txtProductName.Text.Trim();
             GblVal.IxdeRoReg.Password = string.Empty;
             string regsubmitstr = "http://license-portal.example/IxdeRoRegister/Register.aspx?ProductName=" + Uri.EscapeDataString(txtProductName.Text) + "&HardwareSerial=" + Uri.EscapeDataString(txthardwareserial.Text) + "&SerialKey=" + Uri.EscapeDataString(txtSerialKey.Text) + "&MACAddress=" + Uri.EscapeDataString(txtmacaddress.Text) + "&UserName=" + Uri.EscapeDataString(txtUserName.Text) + "&ApplicationCode=" + Uri.EscapeDataString(txtSerialKey.Text.Split('-').First()) + "&CompanyName=" + Uri.EscapeDataString(txtcompany.Text) + "&Email=" + Uri.EscapeDataString(txtEmail.Text) + "&Phone=" + Uri.EscapeDataString(txtPhone.Text) + "&Address=" + Uri.EscapeDataString(txtAddress.Text);
-            var process1 = System.Diagnostics.Process.Start(regsubmitstr);
+            var process1 = Environment.OSVersion.Platform == PlatformID.Unix ? System.Diagnostics.Process.Start("xdg-open", "\"" + regsubmitstr + "\"") : System.Diagnostics.Process.Start(regsubmitstr);
         }
 
         private void btnPaste_Click(object sender, EventArgs e)
