@@ -21,6 +21,7 @@ namespace SecureApp.Tests
     [SetUpFixture]
     public class Setup
     {
+        public const int StandInPort = 8791;
         public static readonly string Root = Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../../.."));
         Process stub;
 
@@ -30,12 +31,12 @@ namespace SecureApp.Tests
             if (!Environment.GetFolderPath(Environment.SpecialFolder.Personal).StartsWith(Path.GetTempPath()))
                 throw new InvalidOperationException("Run the tests with HOME set to a temporary folder (README), so that they use a registry of their own.");
             Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
-            stub = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(Root, "stubs", "licence_server.py") + "\" 8791") { UseShellExecute = false, RedirectStandardError = true });
+            stub = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(Root, "stubs", "licence_server.py") + "\" " + StandInPort) { UseShellExecute = false, RedirectStandardError = true });
             stub.ErrorDataReceived += delegate { };
             stub.BeginErrorReadLine();
             for (int i = 0; ; i++)
             {
-                try { new TcpClient("localhost", 8791).Close(); break; }
+                try { new TcpClient("localhost", StandInPort).Close(); break; }
                 catch (SocketException) when (i < 100) { Thread.Sleep(100); }
             }
         }
@@ -66,7 +67,7 @@ namespace SecureApp.Tests
             GblVal.IxdeRoReg = new IxdeRoRegistry();
             GblVal.CADProductNameToInstall = Product;
             GblVal.SlowSpeedCutOff = "60000";
-            SetSetting("ServiceUrl", "http://localhost:8791/direktvd/direktservice.svc");
+            SetSetting("ServiceUrl", "http://localhost:" + Setup.StandInPort + "/direktvd/direktservice.svc");
             SetSetting("NetworkCheckHost", "localhost");
         }
 
