@@ -7,12 +7,13 @@ using DALVEZA;
 namespace SecureApp
 {
     // Checks that the licence service answers within GblVal.SlowSpeedCutOff milliseconds:
-    // OK when GetLicenseBL.GetDummyKey finished in time, Cancel when the connection is slow.
+    // OK when the GetLicenseBL.GetDummyKey call that it started finished in time, Cancel when the connection is slow.
     public class frmInternetSpeed : Form
     {
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Timer timer1;
         private Stopwatch watch;
+        private Thread thread;
 
         public frmInternetSpeed()
         {
@@ -22,7 +23,7 @@ namespace SecureApp
         private void frmInternetSpeed_Load(object sender, EventArgs e)
         {
             GblVal.ThreadCompleted = false;
-            Thread thread = new Thread(new GetLicenseBL().GetDummyKey);
+            thread = new Thread(new GetLicenseBL().GetDummyKey);
             thread.IsBackground = true;
             thread.Start();
             watch = Stopwatch.StartNew();
@@ -31,7 +32,7 @@ namespace SecureApp
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            if (GblVal.ThreadCompleted)
+            if (GblVal.ThreadCompleted && !thread.IsAlive)
             {
                 timer1.Stop();
                 DialogResult = DialogResult.OK;

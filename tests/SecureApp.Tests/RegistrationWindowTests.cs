@@ -73,6 +73,27 @@ namespace SecureApp.Tests
         }
 
         [Test]
+        public void SpeedTest_EarlierCallEndsWhileWaiting_StillAnswersCancel()
+        {
+            TcpListener earlier = new TcpListener(IPAddress.Loopback, 0), silent = new TcpListener(IPAddress.Loopback, 0);
+            earlier.Start();
+            silent.Start();
+            SetSetting("ServiceUrl", "http://localhost:" + ((IPEndPoint)earlier.LocalEndpoint).Port + "/direktvd/direktservice.svc");
+            GblVal.SlowSpeedCutOff = "300";
+            using (frmInternetSpeed speed = new frmInternetSpeed())
+                Assert.That(speed.ShowDialog(), Is.EqualTo(DialogResult.Cancel));
+
+            SetSetting("ServiceUrl", "http://localhost:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/direktvd/direktservice.svc");
+            GblVal.SlowSpeedCutOff = "3000";
+            using (frmInternetSpeed speed = new frmInternetSpeed())
+            {
+                speed.Shown += delegate { earlier.Stop(); };
+                Assert.That(speed.ShowDialog(), Is.EqualTo(DialogResult.Cancel));
+            }
+            silent.Stop();
+        }
+
+        [Test]
         public void OnlineRegistration_StandInRefuses_StaysUnregistered()
         {
             using (DialogWatcher dialogs = new DialogWatcher())
