@@ -65,7 +65,7 @@ namespace SecureApp.Tests
         {
             TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
             silent.Start();
-            SetSetting("ServiceUrl", "http://localhost:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/direktvd/direktservice.svc");
+            UseServiceOn(((IPEndPoint)silent.LocalEndpoint).Port);
             GblVal.SlowSpeedCutOff = "300";
             using (frmInternetSpeed speed = new frmInternetSpeed())
                 Assert.That(speed.ShowDialog(), Is.EqualTo(DialogResult.Cancel));
@@ -78,12 +78,12 @@ namespace SecureApp.Tests
             TcpListener earlier = new TcpListener(IPAddress.Loopback, 0), silent = new TcpListener(IPAddress.Loopback, 0);
             earlier.Start();
             silent.Start();
-            SetSetting("ServiceUrl", "http://localhost:" + ((IPEndPoint)earlier.LocalEndpoint).Port + "/direktvd/direktservice.svc");
+            UseServiceOn(((IPEndPoint)earlier.LocalEndpoint).Port);
             GblVal.SlowSpeedCutOff = "300";
             using (frmInternetSpeed speed = new frmInternetSpeed())
                 Assert.That(speed.ShowDialog(), Is.EqualTo(DialogResult.Cancel));
 
-            SetSetting("ServiceUrl", "http://localhost:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/direktvd/direktservice.svc");
+            UseServiceOn(((IPEndPoint)silent.LocalEndpoint).Port);
             GblVal.SlowSpeedCutOff = "3000";
             using (frmInternetSpeed speed = new frmInternetSpeed())
             {
@@ -130,7 +130,7 @@ namespace SecureApp.Tests
             {
                 Form3 form = OpenWindow();
                 Fill(form, "CDVS-1234-5678");
-                SetSetting("ServiceUrl", "http://localhost:9/direktvd/direktservice.svc");
+                UseServiceOn(9);
                 Field<Button>(form, "btnRegister").PerformClick();
 
                 Assert.That(dialogs.Saw("frmIsAddress"));

@@ -67,7 +67,7 @@ namespace SecureApp.Tests
             GblVal.IxdeRoReg = new IxdeRoRegistry();
             GblVal.CADProductNameToInstall = Product;
             GblVal.SlowSpeedCutOff = "60000";
-            SetSetting("ServiceUrl", "http://localhost:" + Setup.StandInPort + "/direktvd/direktservice.svc");
+            UseServiceOn(Setup.StandInPort);
             SetSetting("NetworkCheckHost", "localhost");
         }
 
@@ -81,6 +81,11 @@ namespace SecureApp.Tests
         protected static void SetSetting(string name, string value)
         {
             Settings[name] = value;
+        }
+
+        protected static void UseServiceOn(int port)
+        {
+            SetSetting("ServiceUrl", "http://localhost:" + port + "/direktvd/direktservice.svc");
         }
 
         protected static void GoOffline()
