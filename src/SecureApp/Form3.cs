@@ -64,6 +64,7 @@ namespace SecureApp
         public bool IsOnlineRegistration = true;
         private bool IsSlowSpeed = false;
         private bool IsNetworkAvailable = false;
+        private bool IsRegistered = false;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -280,7 +281,7 @@ namespace SecureApp
                     REG_KEY.SetValue("TotalDays", totaldays);
                     var cadreg = GblVal.DeserialiseObject<IxdeRoRegistry>(GblVal.sysfilename);
                     GblVal.IxdeRoReg = cadreg;
-                    string dl = GblVal.dayDifPutPresent(regPath, Convert.ToInt32(totaldays), regdate);
+                    string dl = totaldays == string.Empty ? "Error" : GblVal.dayDifPutPresent(regPath, Convert.ToInt32(totaldays), regdate);
                     if (dl.ToLower() != "expired" && dl.ToLower() != "error")
                     {
                         REG_KEY.SetValue("DaysLeft", (Convert.ToInt32(dl) + 30).ToString());
@@ -298,7 +299,8 @@ namespace SecureApp
                         cadreg.Black = string.Empty;
                         cadreg.RegisteredDate = regdate;
                         cadreg.TotalDays = totaldays;
-                        cadreg.DaysLeft = (Convert.ToInt32(dl) + 30).ToString();
+                        if (dl.ToLower() != "expired" && dl.ToLower() != "error")
+                            cadreg.DaysLeft = (Convert.ToInt32(dl) + 30).ToString();
                         cadreg.WindowsUserName = Environment.UserDomainName + "\\" + Environment.UserName;
                         GblVal.SerialiseObject<IxdeRoRegistry>(cadreg, GblVal.sysfilename);
 
@@ -379,11 +381,11 @@ namespace SecureApp
                     }
                     ThreadStart threadStart = delegate
                     {
-                        setclipboard();
+                        Invoke((MethodInvoker)setclipboard);
                     };
 
                     Thread myThread = new Thread(threadStart);
-                    myThread.SetApartmentState(ApartmentState.STA); // the clipboard requires an STA thread
+                    myThread.SetApartmentState(ApartmentState.STA);
                     myThread.Start();   
                 }
             }
@@ -614,6 +616,7 @@ namespace SecureApp
             license = new DALVEZA.BrandLicense();
             if (license.ValidateLicense(uname, sno, getpassword))
             {
+                IsRegistered = true;
                 foreach (Control con in Controls)
                     con.Enabled = false;
                 regRO.SetValue("Registered", "true");
@@ -761,7 +764,7 @@ namespace SecureApp
             GblVal.IxdeRoReg.Registered = "false";
             GblVal.IxdeRoReg.CADProgram = txtProductName.Text.Trim();
             GblVal.IxdeRoReg.Password = string.Empty;
-            string regsubmitstr = "http://license-portal.example/IxdeRoRegister/Register.aspx?ProductName=" + Uri.EscapeDataString(txtProductName.Text) + "&HardwareSerial=" + Uri.EscapeDataString(txthardwareserial.Text) + "&SerialKey=" + Uri.EscapeDataString(txtSerialKey.Text) + "&MACAddress=" + Uri.EscapeDataString(txtmacaddress.Text) + "&UserName=" + Uri.EscapeDataString(txtUserName.Text) + "&ApplicationCode=" + Uri.EscapeDataString(txtSerialKey.Text.Split('-').First()) + "&CompanyName=" + Uri.EscapeDataString(txtcompany.Text) + "&Email=" + Uri.EscapeDataString(txtEmail.Text) + "&Phone=" + Uri.EscapeDataString(txtPhone.Text) + "&Address=" + Uri.EscapeDataString(txtAddress.Text);
+            string regsubmitstr = "https://license-portal.example/IxdeRoRegister/Register.aspx?ProductName=" + Uri.EscapeDataString(txtProductName.Text) + "&HardwareSerial=" + Uri.EscapeDataString(txthardwareserial.Text) + "&SerialKey=" + Uri.EscapeDataString(txtSerialKey.Text) + "&MACAddress=" + Uri.EscapeDataString(txtmacaddress.Text) + "&UserName=" + Uri.EscapeDataString(txtUserName.Text) + "&ApplicationCode=" + Uri.EscapeDataString(txtSerialKey.Text.Split('-').First()) + "&CompanyName=" + Uri.EscapeDataString(txtcompany.Text) + "&Email=" + Uri.EscapeDataString(txtEmail.Text) + "&Phone=" + Uri.EscapeDataString(txtPhone.Text) + "&Address=" + Uri.EscapeDataString(txtAddress.Text);
             var process1 = Environment.OSVersion.Platform == PlatformID.Unix ? System.Diagnostics.Process.Start("xdg-open", "\"" + regsubmitstr + "\"") : System.Diagnostics.Process.Start(regsubmitstr);
         }
 
@@ -774,7 +777,7 @@ namespace SecureApp
             if (opfd.ShowDialog() == DialogResult.OK)
             {
                 licobj = GblVal.DeserialiseObject<object[]>(opfd.FileName);
-                if (licobj.Length != 13)
+                if (licobj == null || licobj.Length != 13)
                 {
                     StringBuilder str = new StringBuilder();
                     str.AppendLine("Ogiltig licensfil.");
@@ -970,9 +973,9 @@ namespace SecureApp
             regWR.SetValue("Email", txtEmail.Text);
             regWR.SetValue("Phone", txtPhone.Text);
             regWR.SetValue("Address", txtAddress.Text);
-            regWR.SetValue("Registered", "false");
+            regWR.SetValue("Registered", IsRegistered ? "true" : "false");
             regWR.SetValue("CADProgram", txtProductName.Text);
-            regWR.SetValue("Password", string.Empty);
+            regWR.SetValue("Password", IsRegistered ? getpassword : string.Empty);
             if (GblVal.IxdeRoReg != null)
             {
                 GblVal.IxdeRoReg.UserName = txtUserName.Text.Trim();
@@ -981,9 +984,9 @@ namespace SecureApp
                 GblVal.IxdeRoReg.Email = txtEmail.Text.Trim();
                 GblVal.IxdeRoReg.Phone = txtPhone.Text.Trim();
                 GblVal.IxdeRoReg.Address = txtAddress.Text.Trim();
-                GblVal.IxdeRoReg.Registered = "false";
+                GblVal.IxdeRoReg.Registered = IsRegistered ? "true" : "false";
                 GblVal.IxdeRoReg.CADProgram = txtProductName.Text.Trim();
-                GblVal.IxdeRoReg.Password = string.Empty;
+                GblVal.IxdeRoReg.Password = IsRegistered ? getpassword : string.Empty;
                 GblVal.IxdeRoReg.WindowsUserName = Environment.UserDomainName + "\\" + Environment.UserName;
                 GblVal.SerialiseObject<IxdeRoRegistry>(GblVal.IxdeRoReg, GblVal.sysfilename);
             }

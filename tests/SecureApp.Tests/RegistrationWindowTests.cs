@@ -159,12 +159,16 @@ namespace SecureApp.Tests
                 Field<TextBox>(form, "txthardwareserial").Text, "CDVS-1234-5678", Field<TextBox>(form, "txtmacaddress").Text,
                 "KEY1-KEY2-KEY3-KEY4-KEY5-KEY6-KEY7-KEY8", DateTime.Today.ToString("dd-MM-yyyy"), "365", "" };
             string file = Path.Combine(Folder, "licens.cdlic");
-            GblVal.SerialiseObject(licence.Take(values).ToArray(), file);
+            if (values < 0)
+                File.WriteAllText(file, "Ingen licens");
+            else
+                GblVal.SerialiseObject(licence.Take(values).ToArray(), file);
             return file;
         }
 
         [TestCase(13, "Registrering av Licensen är nu genomförd.", "KEY1-KEY2-KEY3-KEY4-KEY5-KEY6-KEY7-KEY8")]
         [TestCase(12, "Ogiltig licensfil.", "")]
+        [TestCase(-1, "Ogiltig licensfil.", "")]
         public void LicenceFile_FillsProductKeyOnlyWhenItHoldsThirteenMatchingValues(int values, string message, string productKey)
         {
             GoOffline();
@@ -209,7 +213,7 @@ namespace SecureApp.Tests
             Field<Button>(form, "button3").PerformClick();
 
             WaitFor(() => File.Exists(opened));
-            Assert.That(File.ReadAllText(opened), Does.StartWith("http://license-portal.example/IxdeRoRegister/Register.aspx?ProductName=AutoCAD%202013")
+            Assert.That(File.ReadAllText(opened), Does.StartWith("https://license-portal.example/IxdeRoRegister/Register.aspx?ProductName=AutoCAD%202013")
                 .And.Contain("SerialKey=CDVS-1234-5678").And.Contain("ApplicationCode=CDVS"));
         }
 
