@@ -17,7 +17,7 @@ namespace DALVEZA
 {
     public class GetLicenseBL
     {
-        private string _produckey;
+        private string _productkey;
         private string _saveauthcoderesult;
         private string _errorlog;
         private string _siteErrorlog;
@@ -192,10 +192,9 @@ namespace DALVEZA
                 otDirektdata.Address = address;
                 otDirektdata.OldProductName = oldproductname;
                 otDirektdata.Version = GblVal.version;
-                direktdata item = otDirektdata as direktdata;
                 DataContractSerializer dc = new DataContractSerializer(typeof(direktdata));
                 MemoryStream ms = new MemoryStream();
-                dc.WriteObject(ms, item);
+                dc.WriteObject(ms, otDirektdata);
 
                 string strBody = System.Text.Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
 
@@ -215,7 +214,7 @@ namespace DALVEZA
                 XmlNodeList nodeList = doc.GetElementsByTagName("string");
                 if (nodeList.Count > 0)
                 {
-                    _produckey = nodeList[0].InnerXml;
+                    _productkey = nodeList[0].InnerXml;
                     return true;
                 }
                 else
@@ -250,10 +249,9 @@ namespace DALVEZA
                 otDirektdata.Phone = phone;
                 otDirektdata.Address = address;
                 otDirektdata.Version = GblVal.version;
-                direktdata item = otDirektdata as direktdata;
                 DataContractSerializer dc = new DataContractSerializer(typeof(direktdata));
                 MemoryStream ms = new MemoryStream();
-                dc.WriteObject(ms, item);
+                dc.WriteObject(ms, otDirektdata);
 
                 string strBody = System.Text.Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
 
@@ -273,7 +271,7 @@ namespace DALVEZA
                 XmlNodeList nodeList = doc.GetElementsByTagName("string");
                 if (nodeList.Count > 0)
                 {
-                    _produckey = nodeList[0].InnerXml;
+                    _productkey = nodeList[0].InnerXml;
                     return true;
                 }
                 else
@@ -291,7 +289,7 @@ namespace DALVEZA
         public bool GetAuthCode(string companyname, string email, string phone, string address, string productname, string username, string hardware, string serialkey, string macaddress,string oldproductname)
         {
             _errorlog = string.Empty;
-            _produckey = string.Empty;
+            _productkey = string.Empty;
             try
             {
                 WebClient webClient = new WebClient();
@@ -311,10 +309,9 @@ namespace DALVEZA
                 otDirektdata.Address = address;
                 otDirektdata.OldProductName = oldproductname;
                 otDirektdata.Version = GblVal.version;
-                direktdata item = otDirektdata as direktdata;
                 DataContractSerializer dc = new DataContractSerializer(typeof(direktdata));
                 MemoryStream ms = new MemoryStream();
-                dc.WriteObject(ms, item);
+                dc.WriteObject(ms, otDirektdata);
 
                 string strBody = System.Text.Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
 
@@ -334,7 +331,7 @@ namespace DALVEZA
                 XmlNodeList nodeList = doc.GetElementsByTagName("string");
                 if (nodeList.Count > 0)
                 {
-                    _produckey = nodeList[0].InnerXml;
+                    _productkey = nodeList[0].InnerXml;
                     return true;
                 }
                 else
@@ -373,10 +370,9 @@ namespace DALVEZA
                 otDirektdata.AuthCode = authcode;
                 otDirektdata.OldProductName = oldproductname;
                 otDirektdata.Version = GblVal.version;
-                direktdata item = otDirektdata as direktdata;
                 DataContractSerializer dc = new DataContractSerializer(typeof(direktdata));
                 MemoryStream ms = new MemoryStream();
-                dc.WriteObject(ms, item);
+                dc.WriteObject(ms, otDirektdata);
 
                 string strBody = System.Text.Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
 
@@ -414,7 +410,7 @@ namespace DALVEZA
         public bool GetAuthCode(string companyname, string email, string phone, string address, string productname, string username, string hardware, string serialkey, string macaddress)
         {
             _errorlog = string.Empty;
-            _produckey = string.Empty;
+            _productkey = string.Empty;
             try
             {
                 WebClient webClient = new WebClient();
@@ -433,10 +429,9 @@ namespace DALVEZA
                 otDirektdata.Phone = phone;
                 otDirektdata.Address = address;
                 otDirektdata.Version = GblVal.version;
-                direktdata item = otDirektdata as direktdata;
                 DataContractSerializer dc = new DataContractSerializer(typeof(direktdata));
                 MemoryStream ms = new MemoryStream();
-                dc.WriteObject(ms, item);
+                dc.WriteObject(ms, otDirektdata);
 
                 string strBody = System.Text.Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
 
@@ -456,7 +451,7 @@ namespace DALVEZA
                 XmlNodeList nodeList = doc.GetElementsByTagName("string");
                 if (nodeList.Count > 0)
                 {
-                    _produckey = nodeList[0].InnerXml;
+                    _productkey = nodeList[0].InnerXml;
                     return true;
                 }
                 else
@@ -494,10 +489,9 @@ namespace DALVEZA
                 otDirektdata.Address = address;
                 otDirektdata.AuthCode = authcode;
                 otDirektdata.Version = GblVal.version;
-                direktdata item = otDirektdata as direktdata;
                 DataContractSerializer dc = new DataContractSerializer(typeof(direktdata));
                 MemoryStream ms = new MemoryStream();
-                dc.WriteObject(ms, item);
+                dc.WriteObject(ms, otDirektdata);
 
                 string strBody = System.Text.Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
 
@@ -534,7 +528,7 @@ namespace DALVEZA
         }
         public string ProductKey
         {
-            get { return _produckey; }
+            get { return _productkey; }
         }
         public string SaveAuthCodeResult
         {
@@ -548,7 +542,7 @@ namespace DALVEZA
         {
             try
             {
-                System.Net.IPHostEntry ip = System.Net.Dns.GetHostByName(Properties.Settings.Default.NetworkCheckHost);
+                System.Net.Dns.GetHostByName(Properties.Settings.Default.NetworkCheckHost);
                 return true;
             }
             catch
@@ -563,7 +557,7 @@ namespace DALVEZA
             try
             {
                 MetadataExchangeClient mexClient = new MetadataExchangeClient(new Uri(url), MetadataExchangeClientMode.HttpGet);
-                MetadataSet msDataSet = mexClient.GetMetadata();
+                mexClient.GetMetadata();
             }
             catch (Exception ex)
             {
@@ -594,19 +588,18 @@ namespace DALVEZA
                 otDirektdata.Phone = "5550100000";
                 otDirektdata.Address = "testcity";
                 otDirektdata.Version = GblVal.version;
-                direktdata item = otDirektdata as direktdata;
                 DataContractSerializer dc = new DataContractSerializer(typeof(direktdata));
                 MemoryStream ms = new MemoryStream();
-                dc.WriteObject(ms, item);
+                dc.WriteObject(ms, otDirektdata);
 
                 string strBody = System.Text.Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
 
                 webClient.Headers[HttpRequestHeader.ContentType] = "application/xml";
-                bool siteUpAndRunning = isSiteOnline(GblVal.baseurl);
-                bool available = IsNetworkAvailable();
+                isSiteOnline(GblVal.baseurl);
+                IsNetworkAvailable();
                 string result = webClient.UploadString(new Uri(serviceURL), "POST", strBody);
-                double endtime = Environment.TickCount; ;
-                double total = (Math.Floor(endtime - starttime) * 1.0) / 1000; ;
+                double endtime = Environment.TickCount;
+                double total = Math.Floor(endtime - starttime) / 1000;
                 double rounded = Math.Round(total, 4);
                 GblVal.AppendLog("Result : " + result +  " in "+rounded.ToString());
                 GblVal.ThreadCompleted = true;
