@@ -125,7 +125,7 @@ namespace DALVEZA
                     IxdeRoRegistry cadreg = GblVal.DeserialiseObject<IxdeRoRegistry>(filename);
                     if (cadreg != null)
                     {
-                        GblVal.IxdeRoReg = (IxdeRoRegistry)cadreg;
+                        GblVal.IxdeRoReg = cadreg;
                     }
                 }
             }
