@@ -93,7 +93,7 @@ namespace SecureApp
                 reged = string.Empty;
             }
 
-            GblVal.AppendLog("Current SlowSpeedCutOff is " + GblVal.SlowSpeedCutOff.ToString());
+            GblVal.AppendLog("Current SlowSpeedCutOff is " + GblVal.SlowSpeedCutOff);
             GetLicenseBL GB = new GetLicenseBL();
             IsNetworkAvailable = GB.IsNetworkAvailable();
             if (!IsNetworkAvailable)
@@ -425,16 +425,16 @@ namespace SecureApp
                 GblVal.SerialiseObject<IxdeRoRegistry>(cadreg, GblVal.sysfilename);
             }
             GetLicenseBL GB = new GetLicenseBL();
-            bool x = GB.IsNetworkAvailable();
+            bool networkAvailable = GB.IsNetworkAvailable();
             StringBuilder sb = new StringBuilder();
-            if (!x)
+            if (!networkAvailable)
             {
                 sb = new StringBuilder();
                 sb.AppendLine("Datorn saknar internet anslutning. \nAnslut till dator till internet och försök igen.");
             }
-            if (!GB.IsAddressAvailable() || !x)
+            if (!GB.IsAddressAvailable() || !networkAvailable)
             {
-                if (!x)
+                if (!networkAvailable)
                 {
                     MessageBox.Show(sb.ToString());
                 }
@@ -524,7 +524,7 @@ namespace SecureApp
             str.AppendLine(" ");
             str.AppendLine("Application : " + GblVal.brandcatpion);
             str.AppendLine(" ");
-            str.AppendLine("Version : 1.21.01");
+            str.AppendLine("Version : " + GblVal.version);
             str.AppendLine(" ");
             Clipboard.SetText(str.ToString());
             DALVEZA.frmAlertWPFManulLic f = new DALVEZA.frmAlertWPFManulLic();
@@ -532,7 +532,7 @@ namespace SecureApp
 
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void Form3_Load(object sender, EventArgs e)
         {
             this.Location = new Point((Screen.PrimaryScreen.Bounds.Width - this.Width) / 2,
               (Screen.PrimaryScreen.Bounds.Height - this.Height) / 2);
@@ -647,13 +647,13 @@ namespace SecureApp
             if (IsOnlineRegistration)
             {
                 btnRegister.Text = "Slutför Online registrering";
-                buttononline_Click(sender, e);
+                switchToOnline(sender, e);
                 
                 enablecopytoclip();
             }
             else
             {
-                linkLabeloffline_LinkClicked(null, null);
+                switchToOffline(null, null);
                 
             }
             
@@ -864,11 +864,11 @@ namespace SecureApp
             IsOnlineRegistration = true;
             linkLabeloffline.Enabled = false;
             buttononline.Enabled = false;
-            buttononline_Click(sender, e);
+            switchToOnline(sender, e);
             enablecopytoclip();
         }
 
-        private void linkLabeloffline_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void switchToOffline(object sender, LinkLabelLinkClickedEventArgs e)
         {
             savedata();
             CenterToScreen();
@@ -882,7 +882,7 @@ namespace SecureApp
         }
 
 
-        private void buttononline_Click(object sender, EventArgs e)
+        private void switchToOnline(object sender, EventArgs e)
         {
             savedata();
             CenterToScreen();
@@ -997,7 +997,7 @@ namespace SecureApp
             IsOnlineRegistration = false;
             linkLabeloffline.Enabled = false;
             buttononline.Enabled = false;
-            linkLabeloffline_LinkClicked(sender, e);
+            switchToOffline(sender, e);
         }
 
         protected override void Dispose(bool disposing)
@@ -1438,7 +1438,7 @@ namespace SecureApp
             this.Name = "Form3";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Registrera ";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.Form3_Load);
             this.groupBox1.ResumeLayout(false);
             this.groupBox1.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
