@@ -5,7 +5,7 @@ using NUnit.Framework;
 
 namespace SecureApp.Tests
 {
-    // Jobs 9-12: days left, transfer, the system file and the licence service, as a CAD add-in calls them.
+    // Days left, transfer, the system file and the licence service, as a CAD add-in calls them.
     public class LicenceTests : TestBase
     {
         static string Day(int daysFromToday, string format)

@@ -10,7 +10,7 @@ using NUnit.Framework;
 
 namespace SecureApp.Tests
 {
-    // Jobs 1-8: the start and the registration window, driven through its own buttons.
+    // The start and the registration window, driven through its own buttons.
     public class RegistrationWindowTests : TestBase
     {
         [Test]
